@@ -1,6 +1,11 @@
 using System.Collections.Generic;
 using System.Threading;
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using ZZYMessageBox = System.Windows.Forms.MessageBox;
 
 namespace JPGCompress
 {
@@ -71,57 +76,124 @@ namespace JPGCompress
 
         static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
+            ZZYMessageBox.Show(e.Exception.ToString());
         }
 
         static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
+            ZZYMessageBox.Show(e.ExceptionObject.ToString());
         }
 
-        static void RunCmd(string[] args)
+        internal static void RunCmd(string[] args)
         {
+            var msg = CheckArg(args.ToList());
+            if (msg != null)
+            {
+                ReturnError(msg);
+                return;
+            }
+            var listPic = GetPics(Path_src, out var listError);
+            ThreadError = new List<string>();
+            int threadNum = GetThreadNum();
+            foreach (var path in listPic)
+            {
+                while (PicCount >= threadNum)
+                    cmdEvent.WaitOne();
+                Interlocked.Increment(ref PicCount);
+                new Thread(ThreadSave).Start(path);
+            }
+            while (PicCount > 0)
+                cmdEvent.WaitOne();
+            WriteLogFile(listError);
+            WriteLogFile(ThreadError);
+            WriteLogFile(listPic.Count - ThreadError.Count + " of " + listPic.Count + " pictures compressed");
         }
 
         static void ThreadSave(object objPath)
         {
-
+            var path = (string)objPath;
+            try
+            {
+                var dest = Path.Combine(Path_dest, path == Path_src ? Path.GetFileName(path) : path.Substring(Path_src.Length).TrimStart('/', '\\'));
+                Directory.CreateDirectory(Path.GetDirectoryName(dest));
+                var par = new EncoderParameters { Param = { [0] = new EncoderParameter(Encoder.Quality, VAR.Quality) } };
+                using (var img = Image.FromFile(path))
+                    img.Save(dest, ImageCodecInfo.GetImageEncoders().First(c => c.MimeType == "image/jpeg"), par);
+            }
+            catch (Exception ex)
+            {
+                lock (ThreadError)
+                    ThreadError.Add(path + ": " + ex.Message);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref PicCount);
+                cmdEvent.Set();
+            }
         }
 
         static List<string> GetPics(string path,out List<string> listError)
         {
-            listError = null;
-            return null;
+            listError = new List<string>();
+            try
+            {
+                return (File.Exists(path) ? new[] { path } : Directory.GetFiles(path, "*.jp*g", isSub ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly)).ToList();
+            }
+            catch (Exception ex)
+            {
+                listError.Add(ex.Message);
+                return new List<string>();
+            }
         }
 
         static string CheckArg(List<string> listArg)
         {
+            isSub = listArg.Remove("-sub");
+            Path_src = GetMustArg(listArg);
+            Path_dest = GetMustArg(listArg);
+            LogFilePath = GetMustArg(listArg);
+            if (!File.Exists(Path_src) && !Directory.Exists(Path_src))
+                return "Source not found: " + Path_src;
+            if (Path_dest == "")
+                return "No destination";
             return null;
         }
         static string GetMustArg(List<string> listArg)
         {
-            return null;
+            var arg = listArg.FirstOrDefault() ?? "";
+            listArg.Remove(arg);
+            return arg;
         }
 
         static void WriteLogFile(string msg)
         {
+            if (LogFilePath == "")
+                Console.WriteLine(msg);
+            else
+                File.AppendAllLines(LogFilePath, new[] { msg });
         }
 
         static void WriteLogFile(List<string> listError)
         {
+            foreach (var msg in listError)
+                WriteLogFile(msg);
         }
 
 
         public static int GetThreadNum()
         {
-            return 0;
+            return Math.Max(1, Math.Min(Environment.ProcessorCount, (int)(GetAvailableMem() / 200 / 1024 / 1024)));
         }
 
         public static ulong GetAvailableMem()
         {
-            return 0;
+            return new Microsoft.VisualBasic.Devices.ComputerInfo().AvailablePhysicalMemory;
         }
 
         static void ReturnError(string msg)
         {
+            WriteLogFile(msg);
+            Environment.ExitCode = 1;
         }
     }
 
