@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
 using System;
-using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
@@ -116,9 +115,8 @@ namespace JPGCompress
             {
                 var dest = Path.Combine(Path_dest, path == Path_src ? Path.GetFileName(path) : path.Substring(Path_src.Length).TrimStart('/', '\\'));
                 Directory.CreateDirectory(Path.GetDirectoryName(dest));
-                var par = new EncoderParameters { Param = { [0] = new EncoderParameter(Encoder.Quality, VAR.Quality) } };
-                using (var img = Image.FromFile(path))
-                    img.Save(dest, ImageCodecInfo.GetImageEncoders().First(c => c.MimeType == "image/jpeg"), par);
+                using (var img = System.Drawing.Image.FromFile(path))
+                    img.Save(dest, ImageCodecInfo.GetImageEncoders().First(c => c.MimeType == "image/jpeg"), new EncoderParameters { Param = { [0] = new EncoderParameter(Encoder.Quality, VAR.Quality) } });
             }
             catch (Exception ex)
             {
