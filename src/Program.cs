@@ -19,15 +19,15 @@ namespace JPGCompress
         static AutoResetEvent cmdEvent = new AutoResetEvent(false);
 
         [STAThread]
-        static void Main(string[] args)
+        internal static void Main(string[] args)
         {
             string culture = System.Globalization.CultureInfo.CurrentUICulture.Name;
-            // These cultures all fall back to the zh-TW language code; es-ES is matched by prefix
+            // zh-TW gets zh-TW; es-ES (by prefix), eu-ES, ca-ES and gl-ES get es-ES
             // below, and any other culture leaves LO.LanguageCode unchanged.
-            if (culture == "eu-ES" || culture == "ca-ES" || culture == "gl-ES" || culture == "zh-TW")
+            if (culture == "zh-TW")
                 LO.LanguageCode = "zh-TW";
 
-            if (culture.StartsWith("es-ES"))
+            if (culture.StartsWith("es-ES") || culture == "eu-ES" || culture == "ca-ES" || culture == "gl-ES")
                 LO.LanguageCode = "es-ES";
             // Only args[0] is inspected here: no_update_software_number and deleteconfig are
             // matched case-insensitively, and any other first argument sends the whole array to

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using JPGCompress;
 using Xunit;
@@ -11,7 +12,9 @@ public class Tests
     public void BatchPath()
     {
         string dest = Path.GetTempPath() + Guid.NewGuid();
-        Program.RunCmd(new[] { Dir, dest });
+        CultureInfo.CurrentUICulture = new CultureInfo("ca-ES");
+        Program.Main(new[] { Dir, dest });
+        Assert.Equal("es-ES", LO.LanguageCode);
         Assert.True(new FileInfo(dest + "/a.jpg").Length < new FileInfo(Dir + "a.jpg").Length);
         Assert.False(Directory.Exists(dest + "/sub"));
         Program.RunCmd(new[] { Dir, dest, "-sub" });
