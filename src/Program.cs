@@ -19,7 +19,7 @@ namespace JPGCompress
         static AutoResetEvent cmdEvent = new AutoResetEvent(false);
 
         [STAThread]
-        internal static void Main(string[] args)
+        static void Main(string[] args)
         {
             string culture = System.Globalization.CultureInfo.CurrentUICulture.Name;
             // zh-TW gets zh-TW; es-ES (by prefix), eu-ES, ca-ES and gl-ES get es-ES

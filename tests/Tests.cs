@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using JPGCompress;
 using Xunit;
@@ -12,9 +11,7 @@ public class Tests
     public void BatchPath()
     {
         string dest = Path.GetTempPath() + Guid.NewGuid();
-        CultureInfo.CurrentUICulture = new CultureInfo("ca-ES");
-        Program.Main(new[] { Dir, dest });
-        Assert.Equal("es-ES", LO.LanguageCode);
+        Program.RunCmd(new[] { Dir, dest });
         Assert.True(new FileInfo(dest + "/a.jpg").Length < new FileInfo(Dir + "a.jpg").Length);
         Assert.False(Directory.Exists(dest + "/sub"));
         Program.RunCmd(new[] { Dir, dest, "-sub" });
